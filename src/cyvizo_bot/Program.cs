@@ -1,0 +1,10 @@
+namespace lanvanex
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            new MyBot();
+        }
+    }
+}
