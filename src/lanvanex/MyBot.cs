@@ -28,8 +28,8 @@ namespace lanvanex
             commands.CreateCommand("hello")
                 .Do(async (e) =>
                 {
-                await e.Channel.SendMessage("yo gamer!");
-               });
+                    await e.Channel.SendMessage("yo gamer!");
+                });
 
             commands = discord.GetService<CommandService>();
 
@@ -51,9 +51,9 @@ namespace lanvanex
 
             commands.CreateCommand("vaa")
                 .Do(async (e) =>
-               {
-                   await e.Channel.SendMessage("ATTACK!");
-               });
+                {
+                    await e.Channel.SendMessage("ATTACK!");
+                });
 
             commands = discord.GetService<CommandService>();
             commands.CreateCommand("va1")
